@@ -337,9 +337,9 @@ namespace BraraNex
         {
             if (m_IsUseStuckPosition)
             {
-                // Only SlideOut uses the target position; any other hide effect takes the
+                // Only the zoom hide uses the target position; any other hide effect takes the
                 // parameterless SlideOut.
-                if (m_HideEffect == PanelEffectType.SlideOut)
+                if (m_HideEffect == PanelEffectType.zoom)
                 {
                     m_PanelEffect.SlideOut(position);
                 }
@@ -350,10 +350,10 @@ namespace BraraNex
             }
             else
             {
-                if (m_HideEffect == PanelEffectType.SlideOut)
+                if (m_HideEffect == PanelEffectType.zoom)
                 {
-                    // Without a fixed position the slide targets the current anchored position, so
-                    // the panel closes where it was dragged to.
+                    // Without a fixed position the zoom shrinks toward the current anchored
+                    // position, so the panel closes where it was dragged to.
                     m_PanelEffect.SlideOut(rectTransform.anchoredPosition);
                 }
                 else

@@ -6,7 +6,7 @@ using Sirenix.OdinInspector;
 
 namespace BraraNex.UI
 {
-    public class Utils 
+    public partial class Utils
     {
         public static Vector3 getTouchPosition
         {

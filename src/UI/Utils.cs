@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 namespace BraraNex.UI
 {
-    public class Utils
+    public partial class Utils
     {
         /// <summary>
         /// 修改UI组件Alpha

@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+
+namespace BraraNex
+{
+    /// <summary>
+    /// 组件基类: Awake and OnDestroy for derived components to override, calling base.
+    /// </summary>
+    public class MComponent : MonoBehaviour, IMComponent
+    {
+        protected virtual void Awake()
+        {
+        }
+
+        protected virtual void OnDestroy()
+        {
+        }
+
+        public Type GetMComponentBaseClassType()
+        {
+            return typeof(MComponent);
+        }
+    }
+}
