@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         internal bool m_Destroyed;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         static bool IsNull(Object o)
         {
@@ -183,6 +183,12 @@ namespace UnityEngine
         internal GameObject m_GameObject;
 
         public GameObject gameObject => m_GameObject;
+
+        public override string name
+        {
+            get => m_GameObject.name;
+            set => m_GameObject.name = value;
+        }
 
         public Transform transform => m_GameObject.transform;
 
