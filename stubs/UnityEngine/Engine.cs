@@ -96,7 +96,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time => (float)Host.time;
-        public static float realtimeSinceStartup => (float)Host.realtime;
         public static int frameCount => Host.frameCount;
     }
 
@@ -207,12 +206,6 @@ namespace UnityEngine
     {
         [SerializeField]
         float m_OrthographicSize = 5;
-
-        public float orthographicSize
-        {
-            get => m_OrthographicSize;
-            set => m_OrthographicSize = value;
-        }
 
         /// <summary>
         /// The first active, enabled camera.

@@ -69,6 +69,9 @@ namespace UnityEngine
         {
         }
 
+        /// <summary>
+        /// Destroys at once, where Unity waits for the end of the frame.
+        /// </summary>
         public static void Destroy(Object obj)
         {
             Host.Destroy(obj);
