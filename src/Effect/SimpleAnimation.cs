@@ -694,8 +694,9 @@ namespace BraraNex.Effect
             // This restore must come before m_Node is reassigned, because backToCore acts on
             // m_Node. It returns the previous node to its core pose and drops its callback without
             // invoking it. Without it, replaying on the same node would capture a mid-animation
-            // frame as the new core pose.
-            if (isPlaying)
+            // frame as the new core pose. A fresh instance starts in the play state with no node,
+            // so there is nothing to restore then.
+            if (isPlaying && m_Node != null)
             {
                 backToCore();
             }
@@ -771,9 +772,9 @@ namespace BraraNex.Effect
 
         override public void Stop()
         {
-            // Already stopped: the node keeps its current transform. Stop never invokes the
-            // callback in either case.
-            if (m_State == EffectState.stop)
+            // Already stopped, or never played: the node keeps its current transform. Stop never
+            // invokes the callback in either case.
+            if (m_State == EffectState.stop || m_Node == null)
             {
                 return;
             }
