@@ -68,8 +68,8 @@ namespace BraraNex.Tests
         }
 
         /// <summary>
-        /// Steps frames until done, 10 s of wall time at most; awaiting between frames leaves the
-        /// thread pool free for the requests.
+        /// Steps frames at about their own pace until done, 10 s of wall time at most; awaiting
+        /// between frames leaves the thread pool free for the requests.
         /// </summary>
         static async Task StepUntil(Func<bool> done)
         {
@@ -77,7 +77,7 @@ namespace BraraNex.Tests
             while (!done() && watch.Elapsed.TotalSeconds < 10)
             {
                 Host.Step();
-                await Task.Delay(2);
+                await Task.Delay(16);
             }
         }
 

@@ -96,6 +96,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time => (float)Host.time;
+        public static float realtimeSinceStartup => (float)Host.realtime;
         public static int frameCount => Host.frameCount;
     }
 
