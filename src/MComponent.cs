@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace BraraNex
@@ -6,7 +5,7 @@ namespace BraraNex
     /// <summary>
     /// 组件基类: Awake and OnDestroy for derived components to override, calling base.
     /// </summary>
-    public class MComponent : MonoBehaviour, IMComponent
+    public class MComponent : MonoBehaviour
     {
         protected virtual void Awake()
         {
@@ -14,11 +13,6 @@ namespace BraraNex
 
         protected virtual void OnDestroy()
         {
-        }
-
-        public Type GetMComponentBaseClassType()
-        {
-            return typeof(MComponent);
         }
     }
 }

@@ -5,7 +5,7 @@ namespace BraraNex
     /// <summary>
     /// 单例组件: Instance gives the registered object, else the one in the scene, else a new one.
     /// </summary>
-    public class MSingletonComponent<T> : MComponent, ISingletonComponent where T : MSingletonComponent<T>
+    public class MSingletonComponent<T> : MComponent where T : MSingletonComponent<T>
     {
         private static T m_Instance;
 
@@ -24,8 +24,6 @@ namespace BraraNex
                 return m_Instance;
             }
         }
-
-        public bool isSingletonObject => m_Instance == this;
 
         protected override void Awake()
         {
