@@ -48,7 +48,7 @@ namespace BraraNex.Tests
         }
 
         [Fact]
-        public void IgnoresAPlayDuringAShowAndAnyPlayAfterAHide()
+        public void IgnoresAPlayDuringAShowAndAHideAfterAHide()
         {
             Transform node = Create("Node").transform;
             var fade = new SimpleFade();
@@ -62,11 +62,52 @@ namespace BraraNex.Tests
             bool hidden = false;
             fade.Play(false, () => hidden = true);
             Assert.InRange(UpdateUntil(fade, ref hidden), 100, 101);
-            fade.Play(node, true, () => ignored = true);
-            fade.Play(true, () => ignored = true);
+            fade.Play(node, false, () => ignored = true);
             fade.Update();
             Assert.Equal(0, node.GetComponent<CanvasGroup>().alpha);
             Assert.False(ignored);
+        }
+
+        [Fact]
+        public void ShowsAgainAfterAFinishedHide()
+        {
+            Transform node = Create("Node").transform;
+            var fade = new SimpleFade();
+            bool hidden = false;
+            int shown = 0;
+
+            fade.Play(node, false, () => hidden = true);
+            Assert.InRange(UpdateUntil(fade, ref hidden), 100, 101);
+            fade.Play(node, true, () => shown++);
+            for (int i = 0; i < 3; i++)
+            {
+                fade.Update();
+            }
+            Assert.Equal(1, node.GetComponent<CanvasGroup>().alpha);
+            Assert.Equal(1, shown);
+        }
+
+        [Fact]
+        public void StopHaltsAFadeWithoutItsCallback()
+        {
+            Transform node = Create("Node").transform;
+            CanvasGroup group = node.gameObject.AddComponent<CanvasGroup>();
+            var fade = new SimpleFade();
+            bool hidden = false;
+
+            fade.Play(node, false, () => hidden = true);
+            for (int i = 0; i < 10; i++)
+            {
+                fade.Update();
+            }
+            fade.Stop();
+            Assert.Equal(-1, UpdateUntil(fade, ref hidden));
+            Assert.Equal(0.9f, group.alpha, 3);
+
+            bool shown = false;
+            fade.Play(node, true, () => shown = true);
+            Assert.Equal(1, UpdateUntil(fade, ref shown));
+            Assert.Equal(1, group.alpha);
         }
     }
 }

@@ -40,10 +40,9 @@ namespace BraraNex.Effect
         public void Play(Transform node, bool show, UnityAction callback = null)
         {
             if (node == null) return;
-            // These checks use the previous direction: a running show is not restarted, and a
-            // stopped hide ignores further calls.
+            // A running show is not restarted, and a hide after a stopped hide is ignored.
             if (m_Show && isPlaying) return;
-            if (!m_Show && m_State == EffectState.stop) return;
+            if (!m_Show && !show && m_State == EffectState.stop) return;
             m_Callback = callback;
             m_Show = show;
             m_Node = node;
@@ -53,6 +52,14 @@ namespace BraraNex.Effect
             m_Alpha = m_Show ? 0 : 1;
             m_CanvasGroup.alpha = m_Alpha;
             m_State = EffectState.play;
+        }
+
+        /// <summary>
+        /// Halts the fade where it is, without calling the callback.
+        /// </summary>
+        public override void Stop()
+        {
+            m_State = EffectState.stop;
         }
     }
 }
