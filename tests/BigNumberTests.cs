@@ -62,6 +62,15 @@ namespace BraraNex.Tests
         }
 
         [Fact]
+        public void OneNumberReachedByTwoRoutesComparesEqual()
+        {
+            Value a = 1e6;
+            Value b = (Value)2e6 / (Value)2;
+            Assert.True(a == b && a >= b && a <= b);
+            Assert.False(a != b || a > b || a < b);
+        }
+
+        [Fact]
         public void GetExponentLogsAnExponentOutOfRange()
         {
             Assert.Equal("M", Exponent.GetExponent(7).abbr);

@@ -45,9 +45,9 @@ namespace BraraNex.BigNumber
             {
                 coreValue = value;
                 safety = 0;
-                // Keeps the mantissa at most 1e6 and the exponent a multiple of 3: 2.5e7 at
+                // Keeps the mantissa below 1e6 and the exponent a multiple of 3: 2.5e7 at
                 // exponent 0 becomes 25000 at exponent 3.
-                while (coreValue > 1e6 && safety < 100)
+                while (coreValue >= 1e6 && safety < 100)
                 {
                     coreValue /= 1000;
                     coreExponent += 3;
