@@ -55,13 +55,20 @@ namespace BraraNex.Tests
             ui.anchoredPosition = new Vector2(-440, 900);
             Assert.Null(Utils.CheckUIIsOutScreen(ui, container));
             ui.anchoredPosition = new Vector2(-500, 1000);
-            Assert.Null(Utils.CheckUIIsOutScreen(ui, container, false));
-            Assert.Equal(new Vector2(-500, 1000), ui.anchoredPosition);
-
             Tweener tween = Utils.CheckUIIsOutScreen(ui, container);
             Assert.True(Host.RunUntil(tween.IsComplete, 1));
             Assert.Equal(-440, ui.anchoredPosition.x, 3);
             Assert.Equal(910, ui.anchoredPosition.y, 3);
+        }
+
+        [Fact]
+        public void CheckUIIsOutScreenWithoutATweenMovesThePartAtOnce()
+        {
+            var ui = (RectTransform)Create("Part").transform;
+            ui.sizeDelta = new Vector2(100, 60);
+            ui.anchoredPosition = new Vector2(-300, -500);
+            Assert.Null(Utils.CheckUIIsOutScreen(ui, new Vector2(540, 960), false));
+            Assert.Equal(new Vector2(-220, -450), ui.anchoredPosition);
         }
 
         [Fact]

@@ -128,6 +128,10 @@ namespace BraraNex.UI
                     tween = ui.DOLocalMove(new Vector3(uiPos.x + offsetX, uiPos.y + offsetY, 0), 0.5f).SetEase(Ease.OutCubic).SetUpdate(true);
                 }
             }
+            else
+            {
+                ui.anchoredPosition = new Vector2(uiPos.x + offsetX, uiPos.y + offsetY);
+            }
             // Null when useTweenerBack is false or the panel already fits; callers must check
             // before chaining.
             return tween;
