@@ -35,7 +35,10 @@ namespace BraraNex.Tests
             Assert.Equal(new Vector2(30, 40), second.rectTransform.anchoredPosition);
             Assert.Equal(second.transform.GetSiblingIndex() - 1, backdrop.transform.GetSiblingIndex());
 
+            bool activeAtFinish = false;
+            second.onClose.AddListener(state => activeAtFinish = second.gameObject.activeSelf);
             second.Hide();
+            Assert.True(activeAtFinish);
             Assert.False(second.gameObject.activeSelf);
             Assert.True(backdrop.activeSelf);
             Assert.Equal(first.transform.GetSiblingIndex() - 1, backdrop.transform.GetSiblingIndex());

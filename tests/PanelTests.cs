@@ -12,7 +12,8 @@ namespace BraraNex.Tests
         {
             var events = new List<string>();
             panel.onOpen.AddListener(state => events.Add("open " + state));
-            panel.onClose.AddListener(state => events.Add("close " + state));
+            // A close-finish listener still sees the panel active.
+            panel.onClose.AddListener(state => events.Add("close " + state + (panel.gameObject.activeSelf ? "" : " inactive")));
             return events;
         }
 
@@ -52,6 +53,7 @@ namespace BraraNex.Tests
 
             panel.ClosePanel(new Vector2(100, -200));
             Assert.True(Host.RunUntil(() => events.Count == 4, 1));
+            Assert.Equal("close finish", events[3]);
             Assert.Equal(Vector3.zero, panel.rectTransform.localScale);
             Assert.Equal(new Vector2(100, -200), panel.rectTransform.anchoredPosition);
         }

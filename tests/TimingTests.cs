@@ -34,6 +34,33 @@ namespace BraraNex.Tests
             Assert.Equal(4, m_Steps);
         }
 
+        static IEnumerator<float> Stepper(int[] steps, int index, int throwAt)
+        {
+            while (++steps[index] != throwAt)
+            {
+                yield return Timing.WaitForOneFrame;
+            }
+            throw new System.InvalidOperationException("step " + throwAt);
+        }
+
+        [Fact]
+        public void ACoroutineThatThrowsEndsAloneAndIsLogged()
+        {
+            var steps = new int[3];
+            Timing.RunCoroutine(Stepper(steps, 0, -1));
+            Timing.RunCoroutine(Stepper(steps, 1, 5));
+            Timing.RunCoroutine(Stepper(steps, 2, -1));
+            for (int i = 0; i < 9; i++)
+            {
+                Host.Step();
+            }
+            Assert.Equal(5, steps[1]);
+            Assert.Equal(new[] { 10, 5, 9 }, steps);
+            (LogType type, string message) = Assert.Single(Host.logs);
+            Assert.Equal(LogType.Exception, type);
+            Assert.Contains("step 5", message);
+        }
+
         [Fact]
         public void CancelWithStopsWhenTheObjectIsDestroyed()
         {

@@ -54,17 +54,13 @@ namespace BraraNex.MEC
 
         private void Update()
         {
-            List<KeyValuePair<IEnumerator<float>, int>> waiting = m_Running;
-            m_Running = new List<KeyValuePair<IEnumerator<float>, int>>();
-            foreach (KeyValuePair<IEnumerator<float>, int> coroutine in waiting)
+            // A copy is walked, so a coroutine that throws ends alone and the others stay listed.
+            foreach (KeyValuePair<IEnumerator<float>, int> coroutine in m_Running.ToArray())
             {
                 if (coroutine.Value < UnityEngine.Time.frameCount && UnityEngine.Time.time >= coroutine.Key.Current)
                 {
+                    m_Running.Remove(coroutine);
                     Run(coroutine.Key);
-                }
-                else
-                {
-                    m_Running.Add(coroutine);
                 }
             }
         }

@@ -30,7 +30,7 @@ namespace BraraNex.Pools
         }
 
         /// <summary>
-        /// Deactivates the object and keeps it under the PoolManager for the next Spawn.
+        /// Keeps the object under the PoolManager for the next Spawn; the caller deactivates it.
         /// </summary>
         public static void Remove(GameObject go)
         {

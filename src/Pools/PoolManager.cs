@@ -49,7 +49,6 @@ namespace BraraNex.Pools
 
         internal void Despawn(GameObject go)
         {
-            go.SetActive(false);
             go.transform.SetParent(transform);
             if (m_PoolNames.TryGetValue(go, out string poolName))
             {
