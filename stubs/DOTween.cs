@@ -1,6 +1,6 @@
-// A small working replacement for DOTween (not DOTween's code): the Transform tweens, eases and
-// tween controls that the library calls. A component of its own advances the tweens on the
-// stand-in's frames; a tween is killed once it completes.
+// A small working replacement for DOTween (not DOTween's code): the Transform and RectTransform
+// tweens, eases and tween controls that the library calls. A component of its own advances the
+// tweens on the stand-in's frames; a tween is killed once it completes.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -73,7 +73,7 @@ namespace DG.Tweening
 
         public Tweener ChangeEndValue(object newEndValue, bool snapStartValue)
         {
-            m_End = (Vector3)newEndValue;
+            m_End = newEndValue is Vector2 anchored ? anchored : (Vector3)newEndValue;
             if (snapStartValue)
             {
                 m_Start = m_Getter();
@@ -195,6 +195,21 @@ namespace DG.Tweening
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return new Tweener(target, () => target.localPosition, v => target.localPosition = new Vector3(target.localPosition.x, v.y, target.localPosition.z), new Vector3(0, endValue, 0), duration);
+        }
+
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
+        {
+            return new Tweener(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration);
+        }
+
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
+        {
+            return new Tweener(target, () => target.anchoredPosition, v => target.anchoredPosition = new Vector2(v.x, target.anchoredPosition.y), new Vector3(endValue, 0, 0), duration);
+        }
+
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
+        {
+            return new Tweener(target, () => target.anchoredPosition, v => target.anchoredPosition = new Vector2(target.anchoredPosition.x, v.y), new Vector3(0, endValue, 0), duration);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)

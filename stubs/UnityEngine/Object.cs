@@ -355,7 +355,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The pivot is the centre; anchoredPosition is the local x and y.
+    /// The pivot is the centre, and a parent's rect is its sizeDelta around its position;
+    /// anchoredPosition is the local x and y less the anchors' midpoint in the parent's rect.
     /// </summary>
     public class RectTransform : Transform
     {
@@ -366,10 +367,20 @@ namespace UnityEngine
         [SerializeField]
         Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
 
+        Vector2 anchorPlace
+        {
+            get
+            {
+                Vector2 size = parent is RectTransform rect ? rect.sizeDelta : Vector2.zero;
+                Vector2 middle = (m_AnchorMin + m_AnchorMax) * 0.5f;
+                return new Vector2(size.x * (middle.x - 0.5f), size.y * (middle.y - 0.5f));
+            }
+        }
+
         public Vector2 anchoredPosition
         {
-            get => localPosition;
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
+            get => (Vector2)localPosition - anchorPlace;
+            set => localPosition = new Vector3(value.x + anchorPlace.x, value.y + anchorPlace.y, localPosition.z);
         }
 
         public Vector2 sizeDelta
