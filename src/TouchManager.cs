@@ -155,7 +155,13 @@ namespace BraraNex
         #region 单例
         void Awake()
         {
-            // Last instance to wake wins; there is no duplicate check.
+            // A persistent manager already there stays; a second one, from its scene loaded
+            // again, goes, so touches are not handled twice.
+            if (instance != null && instance != this && instance.m_DontDestroy)
+            {
+                Destroy(gameObject);
+                return;
+            }
             instance = this;
             // Built once and reused by isPointerOverUI; EventSystem.current must exist at this
             // point.

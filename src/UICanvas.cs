@@ -114,9 +114,9 @@ namespace BraraNex
             // 屏幕左右两边都有灰色带,是和offset数据的存储方式有关,用offset的right和left实际上是存了右边和左边灰色带的长度，而不是UI宽度。
             // 所以屏幕真正可用的宽度是uiSize + 左右两边灰色带总长度 , 创建方法看MPlugEditor
             float offset = (m_UILayer != null) ? Mathf.Abs(m_UILayer.offsetMax.x) : 0;
-			// Takes the same offset from both axes; with uiSize 1280x720 and offsetMax.x of -40
-			// the result is 1240x680.
-			m_UISize -= Vector2.one * offset;
+			// The bands are at the sides, so only the width loses the offset; with uiSize 1280x720
+			// and offsetMax.x of -40 the result is 1240x720.
+			m_UISize.x -= offset;
         }
 
         private Vector2 MathScreen(bool mathWidth, Vector2 designSize)

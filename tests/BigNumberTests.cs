@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 using BraraNex.BigNumber;
 using UnityEngine;
@@ -26,6 +25,8 @@ namespace BraraNex.Tests
                 Value product = a * b;
                 Assert.Equal("1,500B", product.ValueString);
                 Assert.Equal(1500000000000L, product.ToLong());
+                // Past the last suffix the mantissa carries the rest: 10^320 is 10^11 Ducn.
+                Assert.Equal("100,000,000,000Ducn", ((Value)1e300 * (Value)1e20).ValueString);
                 Value quotient = a / (Value)2e5;
                 Assert.Equal((25d, 0L), (quotient.coreValue, quotient.coreExponent));
                 Assert.Equal("25.00", quotient.ValueStringDecimal);
@@ -71,7 +72,7 @@ namespace BraraNex.Tests
         }
 
         [Fact]
-        public void GetExponentLogsAnExponentOutOfRange()
+        public void GetExponentLogsAnExponentOutOfRangeAndGivesTheLastSuffix()
         {
             Assert.Equal("M", Exponent.GetExponent(7).abbr);
             Assert.Equal("Ducn", Exponent.GetExponent(309).abbr);
@@ -81,7 +82,8 @@ namespace BraraNex.Tests
             (LogType type, string message) = Assert.Single(Host.logs);
             Assert.Equal(LogType.Error, type);
             Assert.Contains("310", message);
-            Assert.Throws<IndexOutOfRangeException>(() => Exponent.GetExponent(312));
+            Assert.Equal("Ducn", Exponent.GetExponent(312).abbr);
+            Assert.Equal(2, Host.logs.Count);
         }
     }
 }

@@ -62,6 +62,21 @@ namespace BraraNex.Tests
         }
 
         [Fact]
+        public void APartAnchoredAtACornerMovesFromWhereItIs()
+        {
+            CreateDrag();
+            UICanvas.GetInstance().uiLayer.sizeDelta = new Vector2(720, 1280);
+            m_Part.anchorMin = m_Part.anchorMax = Vector2.zero;
+            m_Part.localPosition = new Vector3(0, 0, 5);
+            m_Part.anchoredPosition = new Vector2(100, 100);
+
+            DragPointer(new Vector2(360, 640), new Vector2(560, 540));
+            Host.Run(0.2f);
+            AssertAt(new Vector2(300, 0), m_Part);
+            Assert.Equal(5, m_Part.localPosition.z);
+        }
+
+        [Fact]
         public void WithIsInScreenAPartDraggedOffScreenComesBack()
         {
             CreateDrag(isInScreen: true);

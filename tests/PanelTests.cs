@@ -27,6 +27,9 @@ namespace BraraNex.Tests
                 CreatePanelManager(effect, effect);
                 Panel panel = PanelManager.Show("Dialog", new Vector2(10, 20));
                 List<string> events = Listen(panel);
+                // Anchored at the UI layer's bottom-left corner, the position is still anchored.
+                UICanvas.GetInstance().uiLayer.sizeDelta = new Vector2(720, 1280);
+                panel.rectTransform.anchorMin = panel.rectTransform.anchorMax = Vector2.zero;
 
                 Assert.True(Host.RunUntil(() => events.Count == 2, 2), effect + " opens");
                 Assert.Equal(new Vector2(10, 20), panel.rectTransform.anchoredPosition);

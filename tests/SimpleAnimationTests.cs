@@ -50,10 +50,26 @@ namespace BraraNex.Tests
             Assert.Equal(0, calls);
             Update(animation, 1);
             Assert.Equal(1, calls);
-            Assert.Equal(new Vector3(0, 0, 1), scaleInCallback);
+            Assert.Equal(new Vector3(2, 2, 1), scaleInCallback);
             AssertCorePose(node);
             Update(animation, 5);
             Assert.Equal(1, calls);
+            AssertCorePose(node);
+        }
+
+        [Fact]
+        public void ACallbackCanChainAnotherPlayFromTheCorePose()
+        {
+            Transform node = CreateNode("Bubble");
+            var animation = new SimpleAnimation();
+            int chained = 0;
+            animation.Play(node, AnimationType.bubbleJump, 1, () =>
+                animation.Play(node, AnimationType.bubbleJump, 1, () => chained++));
+
+            Update(animation, Entries + 2);
+            Assert.Equal(2 * 1.054f, node.localScale.x, 4);
+            Update(animation, Entries - 2);
+            Assert.Equal(1, chained);
             AssertCorePose(node);
         }
 

@@ -62,6 +62,17 @@ namespace BraraNex.Tests
         }
 
         [Fact]
+        public void AManagerFromASceneLoadedAgainGoesAndTouchesComeOnce()
+        {
+            TouchManager first = CreateTouchManager();
+            TouchManager second = CreateTouchManager();
+            Assert.Same(first, TouchManager.instance);
+            Assert.True(second == null);
+            Mouse(Box2D, true);
+            Assert.Equal(new[] { "2D Box2D 0" }, m_Events);
+        }
+
+        [Fact]
         public void PressOverUIIsIgnoredAndOffsetTrackingHitsNothing()
         {
             CreateTouchManager();

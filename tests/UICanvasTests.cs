@@ -6,9 +6,9 @@ namespace BraraNex.Tests
     public class UICanvasTests : Scene
     {
         [Theory]
-        [InlineData(0, 700, 1580)]
-        [InlineData(1, 556, 1260)]
-        public void UISizeKeepsTheMatchedDesignSideLessTheLayerOffset(float match, float width, float height)
+        [InlineData(0, 700, 1600)]
+        [InlineData(1, 556, 1280)]
+        public void UISizeKeepsTheMatchedDesignSideAndTheBandsNarrowOnlyTheWidth(float match, float width, float height)
         {
             // A 1080 x 2400 screen for a 720 x 1280 design.
             Host.SetScreen(1080, 2400);

@@ -28,6 +28,15 @@ namespace BraraNex.Tests
             Host.isMobilePlatform = true;
             Host.SetTouches(new UnityEngine.Touch { position = new Vector2(1440, 200) });
             Assert.Equal(new Vector2(720, 100), Utils.TouchToUGUI(scaler));
+
+            // Expand on a wide screen: 4551 x 1280 UI units, as GetContainerSize gives.
+            Host.isMobilePlatform = false;
+            Host.SetScreen(2560, 720);
+            Host.SetMouse(new Vector2(1280, 360), false);
+            Vector2 expand = Utils.TouchToUGUI(CreateScaler(CanvasScaler.ScreenMatchMode.Expand));
+            Assert.Equal(2275.556f, expand.x, 2);
+            Assert.Equal(640, expand.y, 2);
+            Assert.Empty(Host.logs);
         }
 
         [Theory]

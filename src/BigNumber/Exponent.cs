@@ -159,10 +159,10 @@ namespace BraraNex.BigNumber
                     Debug.LogErrorFormat("尝试使用超出范围的值! (指数 = {0})", i);
                 } 
             }
-            // Integer division picks the group at or below i: 7 gives index 2, "M", and 309 to 311
-            // give index 103. C# truncates toward zero, so -1 and -2 still give index 0, while -3,
-            // or 312 and above, throw IndexOutOfRangeException.
-            return Exponents[i / 3];
+            // Integer division picks the group at or below i: 7 gives index 2, "M", and 309 and
+            // above give the last, index 103. C# truncates toward zero, so -1 and -2 still give
+            // index 0, while -3 throws IndexOutOfRangeException.
+            return Exponents[System.Math.Min(i / 3, Exponents.Length - 1)];
         }
     }
 

@@ -81,8 +81,9 @@ namespace BraraNex.BigNumber
             get
             {
                 // "N0" rounds the mantissa to a whole number with group separators: 1234.567 at
-                // exponent 3 gives "1,235K".
-                return coreValue.ToString("N0") + Exponent.Exponents[coreExponent / 3].abbr;
+                // exponent 3 gives "1,235K". Past the last suffix the mantissa takes the rest.
+                long index = Math.Min(coreExponent / 3, Exponent.Exponents.Length - 1);
+                return (coreValue * Math.Pow(10, coreExponent - index * 3)).ToString("N0") + Exponent.Exponents[index].abbr;
             }
         }
 
@@ -303,6 +304,9 @@ namespace BraraNex.BigNumber
                     other_value *= 10;
                     safety++;
                 }
+                // Where the cap stops early, the difference is held at the subtrahend's exponent,
+                // beside which this number is negligible.
+                coreExponent = other_exponent;
             }
             coreValue = this_value - other_value;
             value = this.value;

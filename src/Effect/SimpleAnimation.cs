@@ -6,7 +6,7 @@ namespace BraraNex.Effect
     /// <summary>
     /// Plays one of the fixed entry tables below on a Transform, one entry per Update call. Play
     /// captures the node's local pose. Each entry writes position, scale and rotation relative to
-    /// that pose. At the end the callback is invoked and the pose is restored. One instance drives
+    /// that pose. At the end the pose is restored and the callback is invoked. One instance drives
     /// one animation at a time, and starting another restores the first.
     /// </summary>
     public class SimpleAnimation : MEffect
@@ -417,8 +417,8 @@ namespace BraraNex.Effect
         }";
 
         /// <summary>
-        /// 19 entries ending at 0.58 of core scale. The callback sees that size, and backToCore
-        /// then restores the full core scale.
+        /// 19 entries ending at 0.58 of core scale. backToCore then restores the full core scale
+        /// before the callback runs.
         /// </summary>
         static string onDialogHide = @"{
             ""propertys"" : [
@@ -643,16 +643,16 @@ namespace BraraNex.Effect
                 // indefinitely.
                 if (m_RepeatTimes <= 0 && !m_Loop)
                 {
-                    // m_State turns to stop before the callback runs, and backToCore runs only
-                    // after the callback returns. So the callback sees a stopped state and the
-                    // transform left by the last pass: onDialogHide leaves the scale at 0.58 of
-                    // core. The restore and the clearing of m_Callback follow the callback.
+                    // backToCore restores the pose and clears m_Callback before the callback runs,
+                    // so the callback sees a stopped state and the core pose, and may start
+                    // another Play on this instance.
                     m_State = EffectState.stop;
-                    if (m_Callback != null)
-                    {
-                        m_Callback.Invoke();
-                    }
+                    UnityAction callback = m_Callback;
                     backToCore();
+                    if (callback != null)
+                    {
+                        callback.Invoke();
+                    }
                 }
             }
         }
@@ -666,7 +666,7 @@ namespace BraraNex.Effect
             m_Node.localScale = m_CoreScale + Vector3.zero;
             m_Node.localRotation = Quaternion.Euler(m_CoreRotation.x, m_CoreRotation.y, m_CoreRotation.z);
             // The callback is cleared without being invoked. So Stop and a replacing Play never
-            // call it; only the natural end in Update does, just before this runs.
+            // call it; only the natural end in Update does, just after this runs.
             m_Callback = null;
 
             // Leaves the instance stopped, with no loop and no repeats pending.

@@ -42,7 +42,7 @@ namespace BraraNex.UI
         /// </summary>
         public bool isInScreen { set => m_IsInScreen = value; get => m_IsInScreen; }
 
-        [FormerlySerializedAs("dragPart")]
+        [FormerlySerializedAs("activeDragPart")]
         [SerializeField]
         RectTransform m_ActiveDragPart;
         /// <summary>
@@ -143,7 +143,7 @@ namespace BraraNex.UI
             }
             // 0.1 second smoothing with SetUpdate(true), so dragging still follows the pointer
             // when timeScale is zero.
-            m_Tweener = m_DragPart.DOLocalMove(new Vector3(m_TargetLastPos.x, m_TargetLastPos.y, 0), 0.1f).SetUpdate(true).OnComplete(() =>
+            m_Tweener = m_DragPart.DOAnchorPos(m_TargetLastPos, 0.1f).SetUpdate(true).OnComplete(() =>
             {
                 m_Tweener.Kill();
                 m_Tweener = null;
@@ -199,7 +199,7 @@ namespace BraraNex.UI
             {
                 // Retargets the running tween from its present value instead of starting a new
                 // one, avoiding a jump each frame.
-                m_Tweener.ChangeEndValue(new Vector3(m_TargetLastPos.x, m_TargetLastPos.y, 0), true).Restart();
+                m_Tweener.ChangeEndValue(m_TargetLastPos, true).Restart();
             }
             else
             {

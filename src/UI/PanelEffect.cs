@@ -84,28 +84,25 @@ namespace BraraNex.UI
                     // Starts 200 units left of the target, so with a target x of 0 it begins at x
                     // -200 and tweens back to 0.
                     self.rectTransform.anchoredPosition = new Vector2(position.x - effectOffsetValue.x, position.y);
-                    // The start is set as anchoredPosition, but the tween moves localPosition. The
-                    // panel only lands exactly on position when the two coincide, that is, when
-                    // the anchors and pivot put both in the same place.
-                    self.rectTransform.DOLocalMoveX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                    self.rectTransform.DOAnchorPosX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_right:
                     SlidePrepare(true);
                     self.rectTransform.localScale = Vector3.one;
                     self.rectTransform.anchoredPosition = new Vector2(position.x + effectOffsetValue.x, position.y);
-                    self.rectTransform.DOLocalMoveX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                    self.rectTransform.DOAnchorPosX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_up:
                     SlidePrepare(true);
                     self.rectTransform.localScale = Vector3.one;
                     self.rectTransform.anchoredPosition = new Vector2(position.x, position.y + effectOffsetValue.y);
-                    self.rectTransform.DOLocalMoveY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                    self.rectTransform.DOAnchorPosY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_down:
                     SlidePrepare(true);
                     self.rectTransform.localScale = Vector3.one;
                     self.rectTransform.anchoredPosition = new Vector2(position.x, position.y - effectOffsetValue.y);
-                    self.rectTransform.DOLocalMoveY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                    self.rectTransform.DOAnchorPosY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_random:
                     SlidePrepare(true);
@@ -117,19 +114,19 @@ namespace BraraNex.UI
                     {
                         case 0:
                             self.rectTransform.anchoredPosition = new Vector2(position.x, position.y - effectOffsetValue.y);
-                            self.rectTransform.DOLocalMoveY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                             break;
                         case 1:
                             self.rectTransform.anchoredPosition = new Vector2(position.x, position.y + effectOffsetValue.y);
-                            self.rectTransform.DOLocalMoveY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                             break;
                         case 2:
                             self.rectTransform.anchoredPosition = new Vector2(position.x - effectOffsetValue.x, position.y);
-                            self.rectTransform.DOLocalMoveX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                             break;
                         case 3:
                             self.rectTransform.anchoredPosition = new Vector2(position.x + effectOffsetValue.x, position.y);
-                            self.rectTransform.DOLocalMoveX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                             break;
                     }
                     break;
@@ -138,22 +135,22 @@ namespace BraraNex.UI
                     // Offsets by the full Screen.width in pixels, so the distance changes with
                     // resolution and with any canvas scaling.
                     self.rectTransform.anchoredPosition = new Vector2(position.x - Screen.width, position.y);
-                    self.rectTransform.DOLocalMoveX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                    self.rectTransform.DOAnchorPosX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_right_all:
                     self.rectTransform.localScale = Vector3.one;
                     self.rectTransform.anchoredPosition = new Vector2(position.x + Screen.width, position.y);
-                    self.rectTransform.DOLocalMoveX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                    self.rectTransform.DOAnchorPosX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_up_all:
                     self.rectTransform.localScale = Vector3.one;
                     self.rectTransform.anchoredPosition = new Vector2(position.x, position.y + Screen.height);
-                    self.rectTransform.DOLocalMoveY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                    self.rectTransform.DOAnchorPosY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_down_all:
                     self.rectTransform.localScale = Vector3.one;
                     self.rectTransform.anchoredPosition = new Vector2(position.x, position.y - Screen.height);
-                    self.rectTransform.DOLocalMoveY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                    self.rectTransform.DOAnchorPosY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_random_all:
                     self.rectTransform.localScale = Vector3.one;
@@ -164,19 +161,19 @@ namespace BraraNex.UI
                     {
                         case 0:
                             self.rectTransform.anchoredPosition = new Vector2(position.x, position.y - Screen.height);
-                            self.rectTransform.DOLocalMoveY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                             break;
                         case 1:
                             self.rectTransform.anchoredPosition = new Vector2(position.x, position.y + Screen.height);
-                            self.rectTransform.DOLocalMoveY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosY(position.y, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                             break;
                         case 2:
                             self.rectTransform.anchoredPosition = new Vector2(position.x - Screen.width, position.y);
-                            self.rectTransform.DOLocalMoveX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                             break;
                         case 3:
                             self.rectTransform.anchoredPosition = new Vector2(position.x + Screen.width, position.y);
-                            self.rectTransform.DOLocalMoveX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosX(position.x, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                             break;
                     }
                     break;
@@ -204,31 +201,29 @@ namespace BraraNex.UI
                 case PanelEffectType.zoom:
                     // The move and the shrink both take half of out_time (0.25 s). Only the scale
                     // tween reports completion, and both end together.
-                    self.rectTransform.DOLocalMove(new Vector3(position.x, position.y, 0), out_time * 0.5f).SetEase(Ease.InBack)
+                    self.rectTransform.DOAnchorPos(position, out_time * 0.5f).SetEase(Ease.InBack)
                         .SetUpdate(true);
                     self.rectTransform.DOScale(0, out_time * 0.5f).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_left:
                     SlidePrepare(false);
-                    // The destination is read from anchoredPosition, but the tween moves
-                    // localPosition along the same axis.
                     destination = self.rectTransform.anchoredPosition.x - effectOffsetValue.x;
-                    self.rectTransform.DOLocalMoveX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                    self.rectTransform.DOAnchorPosX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_right:
                     SlidePrepare(false);
                     destination = self.rectTransform.anchoredPosition.x + effectOffsetValue.x;
-                    self.rectTransform.DOLocalMoveX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                    self.rectTransform.DOAnchorPosX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_up:
                     SlidePrepare(false);
                     destination = self.rectTransform.anchoredPosition.y + effectOffsetValue.y;
-                    self.rectTransform.DOLocalMoveY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                    self.rectTransform.DOAnchorPosY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_down:
                     SlidePrepare(false);
                     destination = self.rectTransform.anchoredPosition.y - effectOffsetValue.y;
-                    self.rectTransform.DOLocalMoveY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                    self.rectTransform.DOAnchorPosY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_random:
                     SlidePrepare(false);
@@ -237,39 +232,37 @@ namespace BraraNex.UI
                     {
                         case 0:
                             destination = self.rectTransform.anchoredPosition.y - effectOffsetValue.y;
-                            self.rectTransform.DOLocalMoveY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                             break;
                         case 1:
                             destination = self.rectTransform.anchoredPosition.y + effectOffsetValue.y;
-                            self.rectTransform.DOLocalMoveY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                             break;
                         case 2:
                             destination = self.rectTransform.anchoredPosition.x - effectOffsetValue.x;
-                            self.rectTransform.DOLocalMoveX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                             break;
                         case 3:
                             destination = self.rectTransform.anchoredPosition.x + effectOffsetValue.x;
-                            self.rectTransform.DOLocalMoveX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                             break;
                     }
                     break;
                 case PanelEffectType.slide_left_all:
                     destination = self.rectTransform.anchoredPosition.x - Screen.width;
-                    self.rectTransform.DOLocalMoveX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                    self.rectTransform.DOAnchorPosX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_right_all:
                     destination = self.rectTransform.anchoredPosition.x + Screen.width;
-                    self.rectTransform.DOLocalMoveX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                    self.rectTransform.DOAnchorPosX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_up_all:
-                    // Subtracting Screen.height moves the panel down, even though this case is
-                    // slide_up_all; slide_down_all below moves it up.
-                    destination = self.rectTransform.anchoredPosition.y - Screen.height;
-                    self.rectTransform.DOLocalMoveY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                    destination = self.rectTransform.anchoredPosition.y + Screen.height;
+                    self.rectTransform.DOAnchorPosY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_down_all:
-                    destination = self.rectTransform.anchoredPosition.y + Screen.height;
-                    self.rectTransform.DOLocalMoveY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                    destination = self.rectTransform.anchoredPosition.y - Screen.height;
+                    self.rectTransform.DOAnchorPosY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                     break;
                 case PanelEffectType.slide_random_all:
                     int index2 = UnityEngine.Random.Range(0, 4);
@@ -277,19 +270,19 @@ namespace BraraNex.UI
                     {
                         case 0:
                             destination = self.rectTransform.anchoredPosition.y + Screen.height;
-                            self.rectTransform.DOLocalMoveY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                             break;
                         case 1:
                             destination = self.rectTransform.anchoredPosition.y - Screen.height;
-                            self.rectTransform.DOLocalMoveY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosY(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                             break;
                         case 2:
                             destination = self.rectTransform.anchoredPosition.x + Screen.width;
-                            self.rectTransform.DOLocalMoveX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                             break;
                         case 3:
                             destination = self.rectTransform.anchoredPosition.x - Screen.width;
-                            self.rectTransform.DOLocalMoveX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
+                            self.rectTransform.DOAnchorPosX(destination, out_time).SetEase(Ease.InBack).OnComplete(CloseComplete).SetUpdate(true);
                             break;
                     }
                     break;

@@ -34,7 +34,7 @@ namespace BraraNex.UI
             // 屏幕触摸坐标
             Vector3 touchPos = getTouchPosition;
             // UGUI屏幕大小
-            Vector2 ugui_size = GetUGUISize(canvasScaler);
+            Vector2 ugui_size = canvasScaler.screenMatchMode == CanvasScaler.ScreenMatchMode.MatchWidthOrHeight ? GetUGUISize(canvasScaler) : GetContainerSize(canvasScaler);
             // 触摸点占屏幕宽高的比例
             float screen_width_scale = touchPos.x/Screen.width;
             // The fraction of the screen, times the interface size, maps pixels to interface units
@@ -122,10 +122,8 @@ namespace BraraNex.UI
             {
                 if (offsetY != 0 || offsetX != 0)
                 {
-                    // The target is built from anchoredPosition but applied as a local position,
-                    // so the two only agree while the pivot and anchor place them the same.
                     // SetUpdate(true) lets the tween run while timeScale is zero.
-                    tween = ui.DOLocalMove(new Vector3(uiPos.x + offsetX, uiPos.y + offsetY, 0), 0.5f).SetEase(Ease.OutCubic).SetUpdate(true);
+                    tween = ui.DOAnchorPos(new Vector2(uiPos.x + offsetX, uiPos.y + offsetY), 0.5f).SetEase(Ease.OutCubic).SetUpdate(true);
                 }
             }
             else
