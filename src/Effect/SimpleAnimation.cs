@@ -646,7 +646,6 @@ namespace BraraNex.Effect
                     // backToCore restores the pose and clears m_Callback before the callback runs,
                     // so the callback sees a stopped state and the core pose, and may start
                     // another Play on this instance.
-                    m_State = EffectState.stop;
                     UnityAction callback = m_Callback;
                     backToCore();
                     if (callback != null)
