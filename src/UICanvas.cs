@@ -104,11 +104,11 @@ namespace BraraNex
             // serialized m_UISize before the offset step.
             if (m_CanvasScaler.matchWidthOrHeight == 0)
             {
-                m_UISize = MathScreen(true,designSize);
+                m_UISize = MatchScreen(true,designSize);
             }
             else if (m_CanvasScaler.matchWidthOrHeight == 1)
             {
-                m_UISize = MathScreen(false, designSize);
+                m_UISize = MatchScreen(false, designSize);
             }
 
             // 屏幕左右两边都有灰色带,是和offset数据的存储方式有关,用offset的right和left实际上是存了右边和左边灰色带的长度，而不是UI宽度。
@@ -119,10 +119,10 @@ namespace BraraNex
 			m_UISize.x -= offset;
         }
 
-        private Vector2 MathScreen(bool mathWidth, Vector2 designSize)
+        private Vector2 MatchScreen(bool matchWidth, Vector2 designSize)
         {
             Vector2 uiSize = Vector2.zero;
-            if (mathWidth)
+            if (matchWidth)
             {
                 // Matching width keeps design width and scales height: a 1280-wide design on a
                 // 2560x1440 screen gives rate 2 and height 720.

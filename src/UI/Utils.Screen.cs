@@ -148,11 +148,11 @@ namespace BraraNex.UI
                     // ConstantPhysicalSize scaling, the result stays zero.
                     if (uiScaler.matchWidthOrHeight == 0)
                     {
-                        containerSize = MathScreen(true, designSize);
+                        containerSize = MatchScreen(true, designSize);
                     }
                     else if (uiScaler.matchWidthOrHeight == 1)
                     {
-                        containerSize = MathScreen(false, designSize);
+                        containerSize = MatchScreen(false, designSize);
                     }
                     break;
                 case CanvasScaler.ScreenMatchMode.Expand:
@@ -163,11 +163,11 @@ namespace BraraNex.UI
                         float heightScale = Screen.height / designSize.y;
                         if (widthScale < heightScale)
                         {
-                            containerSize = MathScreen(true, designSize);
+                            containerSize = MatchScreen(true, designSize);
                         }
                         else
                         {
-                            containerSize = MathScreen(false, designSize);
+                            containerSize = MatchScreen(false, designSize);
                         }
                     }
                     break;
@@ -179,11 +179,11 @@ namespace BraraNex.UI
                         // design area fills the screen.
                         if (widthScale > heightScale)
                         {
-                            containerSize = MathScreen(true, designSize);
+                            containerSize = MatchScreen(true, designSize);
                         }
                         else
                         {
-                            containerSize = MathScreen(false, designSize);
+                            containerSize = MatchScreen(false, designSize);
                         }
                     }
                     break;
@@ -195,10 +195,10 @@ namespace BraraNex.UI
         /// <summary>
         /// Fixes one axis at the design size and scales the other by the screen aspect.
         /// </summary>
-        static Vector2 MathScreen(bool mathWidth, Vector2 designSize)
+        static Vector2 MatchScreen(bool matchWidth, Vector2 designSize)
         {
             Vector2 screenSize = Vector2.zero;
-            if (mathWidth)
+            if (matchWidth)
             {
                 float scaleValue = Screen.width / designSize.x;
                 screenSize.x = designSize.x;
