@@ -114,9 +114,9 @@ namespace BraraNex
             // 屏幕左右两边都有灰色带,是和offset数据的存储方式有关,用offset的right和left实际上是存了右边和左边灰色带的长度，而不是UI宽度。
             // 所以屏幕真正可用的宽度是uiSize + 左右两边灰色带总长度 , 创建方法看MPlugEditor
             float offset = (m_UILayer != null) ? Mathf.Abs(m_UILayer.offsetMax.x) : 0;
-			// The bands are at the sides, so only the width loses the offset; with uiSize 1280x720
-			// and offsetMax.x of -40 the result is 1240x720.
-			m_UISize.x -= offset;
+            // The bands are at the sides, so only the width loses the offset; with uiSize 1280x720
+            // and offsetMax.x of -40 the result is 1240x720.
+            m_UISize.x -= offset;
         }
 
         private Vector2 MatchScreen(bool matchWidth, Vector2 designSize)
@@ -126,17 +126,17 @@ namespace BraraNex
             {
                 // Matching width keeps design width and scales height: a 1280-wide design on a
                 // 2560x1440 screen gives rate 2 and height 720.
-                float rate = (float)Screen.width/designSize.x;
+                float rate = Screen.width/designSize.x;
                 uiSize.x = designSize.x;
                 uiSize.y = Screen.height / rate;
             }
             else
             {
-                float rate = (float)Screen.height/designSize.y;
+                float rate = Screen.height/designSize.y;
                 uiSize.y = designSize.y;
-				// Matching height keeps design height: a 720-high design on a 1920x1080 screen
-				// gives rate 1.5 and width 1280.
-				uiSize.x = Screen.width / rate;
+                // Matching height keeps design height: a 720-high design on a 1920x1080 screen
+                // gives rate 1.5 and width 1280.
+                uiSize.x = Screen.width / rate;
             }
             return uiSize;
         }
