@@ -56,9 +56,9 @@ namespace BraraNex.Effect
             /// Stores the given array itself, not a copy, so later changes to that array show in
             /// the animation.
             /// </summary>
-            public void Update(AnimationProperty[] propertis)
+            public void Update(AnimationProperty[] properties)
             {
-                this.propertys = propertis;
+                this.propertys = properties;
             }
         }
 
@@ -140,7 +140,7 @@ namespace BraraNex.Effect
         /// 37 entries. Positions run from (-66, 40) toward the origin. The final (0, 0) entry is
         /// skipped, so the previous position holds until the end restore.
         /// </summary>
-        static string itemJumpGet = @"{
+        static string itemGetJump = @"{
             ""propertys"" : [
 	            { ""x"" : -66, ""y"" : 40, ""scalex"" : 0.1, ""scaley"" : 0.1, ""rotation"" : 0 },
 	            { ""x"" : -62.65, ""y"" : 60, ""scalex"" : 0.2685547, ""scaley"" : 0.2685547, ""rotation"" : 0 },
@@ -294,7 +294,7 @@ namespace BraraNex.Effect
         /// <summary>
         /// 42 entries, played for AnimationType.bubbleShake.
         /// </summary>
-        static string itemBubble = @"{
+        static string bubbleShake = @"{
             ""propertys"" : [
 	            { ""x"" : 0, ""y"" : 0, ""scalex"" : 1.0, ""scaley"" : 1.0, ""rotation"" : 0.0 },
 	            { ""x"" : 0,""y"" : 0, ""scalex"" : 0.98750305, ""scaley"" : 0.98750305, ""rotation"" : 0.0 }, 
@@ -597,7 +597,7 @@ namespace BraraNex.Effect
 
             // Position entries are absolute local x and y, not offsets from m_CorePosition; only z
             // comes from the core pose. An entry with x and y both 0 is skipped, so the position
-            // set by the previous entry stays in place. itemJumpGet therefore ends its pass at
+            // set by the previous entry stays in place. itemGetJump therefore ends its pass at
             // (-1.049, 3.549), not at (0, 0), until backToCore restores the core position.
             if (property.x != 0 || property.y != 0)
             {
@@ -719,7 +719,7 @@ namespace BraraNex.Effect
                     propertyInfo = bubbleJump;
                     break;
                 case AnimationType.itemGetJump:
-                    propertyInfo = itemJumpGet;
+                    propertyInfo = itemGetJump;
                     break;
                 case AnimationType.itemWave:
                     propertyInfo = itemWave;
@@ -728,9 +728,7 @@ namespace BraraNex.Effect
                     propertyInfo = onAppearGrowSuperFast;
                     break;
                 case AnimationType.bubbleShake:
-                    // bubbleShake plays the itemBubble table, and itemGetJump plays itemJumpGet;
-                    // the type names and the string names differ.
-                    propertyInfo = itemBubble;
+                    propertyInfo = bubbleShake;
                     break;
                 case AnimationType.buttonIdle:
                     propertyInfo = buttonIdle;
