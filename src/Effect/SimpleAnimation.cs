@@ -601,7 +601,7 @@ namespace BraraNex.Effect
             // (-1.049, 3.549), not at (0, 0), until backToCore restores the core position.
             if (property.x != 0 || property.y != 0)
             {
-                m_Node.localPosition = new Vector3(property.x, property.y, (m_CorePosition.z));
+                m_Node.localPosition = new Vector3(property.x, property.y, m_CorePosition.z);
             }
 
             // An entry with both scales exactly 1 is skipped, so the scale from the previous entry
@@ -615,7 +615,7 @@ namespace BraraNex.Effect
 
             if (property.rotation != 0)
             {
-                float rotationZ = (m_CoreRotation.z + property.rotation);
+                float rotationZ = m_CoreRotation.z + property.rotation;
                 // m_CoreRotation comes from eulerAngles, so its z lies in [0, 360), and the table
                 // offsets stay within a few degrees. That makes one subtraction of 360 enough.
                 // Example: core z 359 plus 3.0422 gives 362.0422, which is written as 2.0422.
@@ -661,8 +661,8 @@ namespace BraraNex.Effect
             // This puts back the pose captured by Play. It is needed because entries set position
             // absolutely and skip identity values, so the last entry does not by itself return the
             // node to where it started.
-            m_Node.localPosition = m_CorePosition + Vector3.zero;
-            m_Node.localScale = m_CoreScale + Vector3.zero;
+            m_Node.localPosition = m_CorePosition;
+            m_Node.localScale = m_CoreScale;
             m_Node.localRotation = Quaternion.Euler(m_CoreRotation.x, m_CoreRotation.y, m_CoreRotation.z);
             // The callback is cleared without being invoked. So Stop and a replacing Play never
             // call it; only the natural end in Update does, just after this runs.
@@ -704,9 +704,9 @@ namespace BraraNex.Effect
 
             // The core pose is captured here, after any restore above, and backToCore returns the
             // node to it when the animation ends or is stopped. Vector3 is a value type, so the
-            // field holds its own copy; adding Vector3.zero leaves the value unchanged.
-            m_CorePosition = m_Node.localPosition + Vector3.zero;
-            m_CoreScale = m_Node.localScale + Vector3.zero;
+            // field holds its own copy.
+            m_CorePosition = m_Node.localPosition;
+            m_CoreScale = m_Node.localScale;
             // eulerAngles yields each angle in [0, 360), which the single wrap step in Update
             // relies on.
             m_CoreRotation = m_Node.localRotation.eulerAngles;
@@ -767,7 +767,7 @@ namespace BraraNex.Effect
             m_Loop = (repeatTimes < 0);
         }
 
-        override public void Stop()
+        public override void Stop()
         {
             // Already stopped, or never played: the node keeps its current transform. Stop never
             // invokes the callback in either case.
