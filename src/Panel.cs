@@ -77,7 +77,7 @@ namespace BraraNex
         [SerializeField]
         private OpenEvent m_OnOpen = new OpenEvent();
 
-        private PanelManager m_PanelMananger;
+        private PanelManager m_PanelManager;
 
         /// <summary>
         /// 界面隐藏动效类型.
@@ -254,13 +254,13 @@ namespace BraraNex
 
         public void OnCloseFinish()
         {
-            if (m_PanelMananger == null)
+            if (m_PanelManager == null)
             {
-                m_PanelMananger = FindObjectOfType<PanelManager>();
+                m_PanelManager = FindObjectOfType<PanelManager>();
             }
             // The manager is told before the close-finish event, so listeners already see the
             // backdrop updated and the object handed back to the pool.
-            m_PanelMananger.Remove(gameObject);
+            m_PanelManager.Remove(gameObject);
             if (m_OnClose != null)
             {
                 m_OnClose.Invoke(State.finish);
@@ -402,7 +402,7 @@ namespace BraraNex
                 rectTransform.localScale = Vector3.one;
                 if (m_IsUseStuckPosition)
                 {
-                    rectTransform.anchoredPosition = new Vector2(m_PanelOpenPosition.x, m_PanelOpenPosition.y);
+                    rectTransform.anchoredPosition = m_PanelOpenPosition;
                 }
                 else
                 {

@@ -74,7 +74,7 @@ namespace BraraNex.UI
             {
                 case PanelEffectType.zoom:
                     self.rectTransform.localScale = Vector3.zero;
-                    self.rectTransform.anchoredPosition = new Vector2(position.x, position.y);
+                    self.rectTransform.anchoredPosition = position;
                     // OutBack overshoots slightly past scale one before settling.
                     self.rectTransform.DOScale(1, in_time).SetEase(Ease.OutBack).OnComplete(OpenComplete).SetUpdate(true);
                     break;
