@@ -22,8 +22,8 @@ namespace BraraNex.UI
         /// </summary>
         private readonly Vector2 effectOffsetValue = new Vector2(200, 200);
 
-        private readonly float in_time = 0.5f;
-        private readonly float out_time = 0.5f;
+        private readonly float in_time = AppConst.panel_showTime;
+        private readonly float out_time = AppConst.panel_hideTime;
 
         /// <summary>
         /// Puts the panel in its pre-show state and deactivates it. Zoom starts at scale zero,
