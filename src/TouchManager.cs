@@ -13,14 +13,14 @@ namespace BraraNex
     public class TouchManager : MonoBehaviour
     {
         #region Event
-        [TitleAttribute("响应事件")]
+        [Title("响应事件")]
 
         [SerializeField]
         TouchDown2DEvent m_TouchDown2D = new TouchDown2DEvent();
         /// <summary>
         /// 2DObject触摸事件
         /// </summary>
-        public TouchManager.TouchDown2DEvent onTouchDown2D { set => m_TouchDown2D = value; get => m_TouchDown2D; }
+        public TouchDown2DEvent onTouchDown2D { set => m_TouchDown2D = value; get => m_TouchDown2D; }
         /// <summary>
         /// 2DObject触摸事件
         /// </summary>
@@ -34,7 +34,7 @@ namespace BraraNex
         /// <summary>
         /// 3DObject触摸事件
         /// </summary>
-        public TouchManager.TouchDown3DEvent onTouchDown3D { set => m_TouchDown3D = value; get => m_TouchDown3D; }
+        public TouchDown3DEvent onTouchDown3D { set => m_TouchDown3D = value; get => m_TouchDown3D; }
         /// <summary>
         /// 3Dbject触摸事件
         /// </summary>
@@ -48,7 +48,7 @@ namespace BraraNex
         /// <summary>
         /// 触摸移动事件,拖拽
         /// </summary>
-        public TouchManager.TouchMoveEvent onTouchMove { set => m_TouchMove = value; get => m_TouchMove; }
+        public TouchMoveEvent onTouchMove { set => m_TouchMove = value; get => m_TouchMove; }
         /// <summary>
         /// 移动触摸时间
         /// </summary>
@@ -62,7 +62,7 @@ namespace BraraNex
         /// <summary>
         /// 单指触摸抬起事件
         /// </summary>
-        public TouchManager.TouchUpEvent onTouchUp { set => m_TouchUp = value; get => m_TouchUp; }
+        public TouchUpEvent onTouchUp { set => m_TouchUp = value; get => m_TouchUp; }
         /// <summary>
         /// 单指触摸抬起事件
         /// </summary>
@@ -93,7 +93,7 @@ namespace BraraNex
         #endregion
 
         #region Param
-        [TitleAttribute("参数")]
+        [Title("参数")]
 
         [Tooltip("是否判断UGUI阻拦")]
         [SerializeField]
@@ -248,7 +248,7 @@ namespace BraraNex
         /// <summary>
         /// 检测碰触物体
         /// </summary>
-        [TitleAttribute("操作")]
+        [Title("操作")]
         [Tooltip("检测碰触物体")]
         [SerializeField]
         bool m_IsCheckTocuhObject = true;
