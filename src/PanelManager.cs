@@ -89,13 +89,13 @@ namespace BraraNex
                 } else {
                     m_Instance.m_Panels.Remove (go);
                 }
-                int Count = m_Instance.m_Panels.Count;
+                int count = m_Instance.m_Panels.Count;
                 // The backdrop is hidden only when no tracked panels remain; otherwise it moves
                 // under the most recent panel still open.
-                m_Instance.m_BlackBG.SetActive (Count > 0);
-                if (Count > 0) {
+                m_Instance.m_BlackBG.SetActive (count > 0);
+                if (count > 0) {
                     m_Instance.m_BlackBG.transform.SetAsLastSibling ();
-                    m_Instance.m_Panels [Count - 1].transform.SetAsLastSibling ();
+                    m_Instance.m_Panels [count - 1].transform.SetAsLastSibling ();
                 }         
             }
             // The object is handed back to the pool even when it was not in the list.

@@ -25,10 +25,10 @@ namespace BraraNex.UI
             {
                 m_Interactable = value;
 
-                var _btn = GetComponent<Button>();
-                if (_btn != null)
+                var button = GetComponent<Button>();
+                if (button != null)
                 {
-                    _btn.interactable = m_Interactable;
+                    button.interactable = m_Interactable;
                 }
             }
             get => m_Interactable;
@@ -171,14 +171,14 @@ namespace BraraNex.UI
 
             // Reads the current pointer through the canvas scaler rather than eventData, so
             // positions are in the canvas's scaled units.
-            var _vector = UI.Utils.TouchToUGUI(UICanvas.GetInstance().canvasScaler);
+            var pointer = Utils.TouchToUGUI(UICanvas.GetInstance().canvasScaler);
 
             // Starts the target from the current position so the first drag delta is added to
             // where the part actually is.
             m_TargetLastPos = m_DragPart.anchoredPosition;
             MoveToTarget();
 
-            m_DragMouseLastPosition = _vector;
+            m_DragMouseLastPosition = pointer;
 
             m_OnBeginDrag.Invoke();
         }
@@ -190,11 +190,11 @@ namespace BraraNex.UI
                 return;
             }
 
-            var _vector = UI.Utils.TouchToUGUI(UICanvas.GetInstance().canvasScaler);
+            var pointer = Utils.TouchToUGUI(UICanvas.GetInstance().canvasScaler);
             // Only the change since the last event is added, e.g. pointer from (100,50) to
             // (110,45) moves the target by (10,-5).
-            var _offest = _vector - m_DragMouseLastPosition;
-            m_TargetLastPos += _offest;
+            var offset = pointer - m_DragMouseLastPosition;
+            m_TargetLastPos += offset;
             if (m_Tweener != null)
             {
                 // Retargets the running tween from its present value instead of starting a new
@@ -206,7 +206,7 @@ namespace BraraNex.UI
                 MoveToTarget();
             }
 
-            m_DragMouseLastPosition = _vector;
+            m_DragMouseLastPosition = pointer;
 
             m_OnDrag.Invoke();
         }
@@ -277,7 +277,7 @@ namespace BraraNex.UI
             }
 
             // The returned tween is kept in m_Tweener so OnDestroy or the next drag can kill it.
-            m_Tweener = BraraNex.UI.Utils.CheckUIIsOutScreen(m_DragPart, UICanvas.GetInstance().uiSize, true);
+            m_Tweener = Utils.CheckUIIsOutScreen(m_DragPart, UICanvas.GetInstance().uiSize, true);
         }
     }
 }
