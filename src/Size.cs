@@ -1,6 +1,3 @@
-using UnityEngine;
-
-
 namespace BraraNex
 {
     /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
-using BraraNex.UI;
 
 namespace BraraNex
 {

@@ -1,5 +1,4 @@
 using System;
-using BraraNex.BigNumber;
 using UnityEngine;
  
 namespace BraraNex.BigNumber

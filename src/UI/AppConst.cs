@@ -1,5 +1,3 @@
-using BraraNex.UI;
-
 namespace BraraNex.UI
 {
     /// <summary>

@@ -1,8 +1,6 @@
 using DG.Tweening;
-using BraraNex.UI;
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace BraraNex.UI

@@ -1,8 +1,6 @@
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using DG.Tweening;
-using Sirenix.OdinInspector;
 
 namespace BraraNex.UI
 {
