@@ -154,7 +154,7 @@ namespace BraraNex.BigNumber
             catch (System.Exception e)
             {
                 // Matches the message thrown above, so only the range check is reported.
-                if (e.Message.ToString() == "1")
+                if (e.Message == "1")
                 {
                     Debug.LogErrorFormat("尝试使用超出范围的值! (指数 = {0})", i);
                 } 
