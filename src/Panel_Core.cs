@@ -4,10 +4,10 @@ namespace BraraNex
 {
     public abstract class Panel_Core : MComponent
     {
-        [HideInInspector]
         /// <summary>
         /// UI组件.
         /// </summary>
+        [HideInInspector]
         public Panel panel;
 
         //Unity引擎方法.
@@ -23,7 +23,7 @@ namespace BraraNex
             if (panel == null)
             {
                 // Only logged; Awake goes on and panel stays null.
-                UnityEngine.Debug.LogError("没有绑定Panel界面");
+                Debug.LogError("没有绑定Panel界面");
             }
         }
     }
