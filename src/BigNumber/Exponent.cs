@@ -27,7 +27,7 @@ namespace BraraNex.BigNumber
                 this.abbr = abbr;
                 this.name = name;
             }
-        };
+        }
         
         // 我们要展示的所有指数，便于控制访问
         public static ExponentName [ ] Exponents = {

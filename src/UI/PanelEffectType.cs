@@ -1,10 +1,11 @@
 namespace BraraNex.UI
 {
+    /// <summary>
+    /// Entries ending in _all slide the panel a whole screen width or height; the other slides
+    /// move it a short way and fade it.
+    /// </summary>
     public enum PanelEffectType
     {
-        /// <summary>
-        /// Entries ending in _all likely apply the slide to every element.
-        /// </summary>
         zoom,// 缩小  
         slide_left,
         slide_right,
